@@ -1868,7 +1868,7 @@ namespace TestDLL
 
                     using (StreamWriter sw = System.IO.File.CreateText(Path + "OUTEllix40f.txt"))
                     {
-                        sw.WriteLine("ContadoresFacturaB");
+                        sw.WriteLine("ContadoresFacturaA");
                         sh.IFOpBegin("Contadores");
                         // Same report as totalestique, for CodigoTipo 81.
                         sh.IFOpParamIntSet("CodigoTipo", 81);
@@ -2105,7 +2105,7 @@ namespace TestDLL
 
                     break;
                 case "informexnoimpreso":
-                    sh.IFOpBegin("InformexnoImpreso");
+                    sh.IFOpBegin("InformeXNoImpreso");
                     if (sh.IFOpSend(1) == 0)
                         cmd_error("InformeXNoImpreso", sh);
 
@@ -2914,9 +2914,7 @@ namespace TestDLL
                         sw.WriteLine("ImpIntFijo: " + sh.IFOpRetFloatGet("ImpIntFijo"));
                         sw.WriteLine("Neto: " + sh.IFOpRetFloatGet("Neto"));
                         sw.Close();
-                        // Returns 3 even after writing the totals. The caller gets 3, not 0, for
-                        // this command.
-                        return 3;
+                        break;
                     }
 
                 case "subtotalimpreso":
@@ -2934,8 +2932,7 @@ namespace TestDLL
                         sw.WriteLine("ImpIntFijo: " + sh.IFOpRetFloatGet("ImpIntFijo"));
                         sw.WriteLine("Neto: " + sh.IFOpRetFloatGet("Neto"));
                         sw.Close();
-                        // Same as subtotalinfo, including the return of 3.
-                        return 3;
+                        break;
                     }
 
                 case "descuentogeneral":
@@ -3072,9 +3069,8 @@ namespace TestDLL
                         string cmd = st.Substring(0, st.IndexOf(";"));
                         switch (cmd)
                         {
-                            // Payments are taken from "[z]" lines, not "[pago]". Any other tag
-                            // returns 3.
-                            case "[z]":
+                            // Payments are taken from "[pago]" lines. Any other tag returns 3.
+                            case "[pago]":
                                 st = st.Remove(0, st.IndexOf(";") + 1);
                                 if (!enviarPago(st, sh))
                                 {
@@ -3102,11 +3098,11 @@ namespace TestDLL
                         cmd_error("Cerrar", sh);
                     using (StreamWriter sw = System.IO.File.CreateText(Path + "OUTEllix40f.txt"))
                     {
-                        // Returns 3 after writing the number and type code of the closed document.
+                        // Writes the number and type code of the closed document.
                         sw.WriteLine("numero: " + sh.IFOpRetIntGet("Numero"));
                         sw.WriteLine("CodigoTipo: " + sh.IFOpRetIntGet("CodigoTipo"));
                         sw.Close();
-                        return 3;
+                        break;
                     }
 
                 case "infoz":
@@ -3326,8 +3322,7 @@ namespace TestDLL
                     return 3;
 
             }
-            // Only commands that reach the end of the switch return 0. Several branches above
-            // return 3 on success.
+            // Commands that reach the end of the switch return 0.
             return 0;
         }
     }
