@@ -81,10 +81,8 @@ namespace EpsonFPHostControlX
 
         public bool OpenPort()
         {
-            if (!System.IO.File.Exists(ImpresoraArchivo.Archivo((int)CommPort)))
-                return false;
-            impresora = new ImpresoraArchivo((int)CommPort);
-            return true;
+            impresora = ImpresoraArchivo.Abrir((int)CommPort);
+            return impresora != null;
         }
 
         public bool ClosePort()

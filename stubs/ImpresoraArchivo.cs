@@ -14,15 +14,18 @@ namespace TestDLL
         private bool[] usadas;
         private Dictionary<string, int> ultimaUsada = new Dictionary<string, int>();
 
-        public static string Archivo(int puerto)
+        /// <summary>
+        /// Reads COM&lt;N&gt;.txt for the port; null when there is none, that is, no printer on it.
+        /// </summary>
+        public static ImpresoraArchivo Abrir(int puerto)
         {
-            return AppDomain.CurrentDomain.BaseDirectory + "COM" + puerto + ".txt";
-        }
-
-        public ImpresoraArchivo(int puerto)
-        {
-            lineas = File.ReadAllLines(Archivo(puerto));
-            usadas = new bool[lineas.Length];
+            string archivo = AppDomain.CurrentDomain.BaseDirectory + "COM" + puerto + ".txt";
+            if (!File.Exists(archivo))
+                return null;
+            ImpresoraArchivo impresora = new ImpresoraArchivo();
+            impresora.lineas = File.ReadAllLines(archivo);
+            impresora.usadas = new bool[impresora.lineas.Length];
+            return impresora;
         }
 
         /// <summary>

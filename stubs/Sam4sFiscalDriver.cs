@@ -37,10 +37,8 @@ namespace TestDLL
         /// </summary>
         public int SerialPortOpen(int puerto)
         {
-            if (!System.IO.File.Exists(ImpresoraArchivo.Archivo(puerto)))
-                return 0;
-            impresora = new ImpresoraArchivo(puerto);
-            return 1;
+            impresora = ImpresoraArchivo.Abrir(puerto);
+            return impresora == null ? 0 : 1;
         }
 
         public int SerialPortClose()
