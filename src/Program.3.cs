@@ -161,8 +161,8 @@ namespace TestDLL
         }
 
         /// <summary>
-        /// When the send reports 0, the error is logged but the method goes on. It still writes the
-        /// response file and returns true, with values read after the failed send.
+        /// When the send reports 0, cmd_error writes OUTError.txt and ends the process, so the
+        /// response file is written only after a send that worked.
         /// </summary>
         private static bool Cerrar(string vPath, Sam4sFiscalDriver drv)
         {
@@ -200,8 +200,8 @@ namespace TestDLL
         {
             try {
             drv.IFOpBegin("SubtotalInfo");
-            // As in Cerrar, a failed send is logged and the method still writes the file and
-            // returns true.
+            // As in Cerrar, a failed send ends the process in cmd_error before the file is
+            // written.
             if (drv.IFOpSend(1) == 0)
             {
                 cmd_error("SubtotalInfo", drv);

@@ -325,6 +325,16 @@ namespace TestDLL
 
                     // The credit-note ticket is opened before the input file is read. Unlike
                     // tique, [otrotributo] lines are accepted here.
+                    if (!File.Exists(Path + "IN_ellix40f.txt"))
+                    {
+                        using (StreamWriter sw = System.IO.File.CreateText(Path + "OUTError.txt"))
+                        {
+                            sw.WriteLine("Error: No existe archivo IN_ellix40f.txt");
+                            sw.Close();
+                        }
+                        return 3;
+                    }
+
                     sh.IFOpBegin("AbrirTiqueNotaCredito");
                     if (sh.IFOpSend(1) == 0)
                         cmd_error("AbrirTiqueNotaCredito", sh);
@@ -2978,7 +2988,16 @@ namespace TestDLL
 
                 case "recargogeneral":
 
-                    // Unlike the other commands, the file's existence is not checked here first.
+                    if (!File.Exists(Path + "IN_ellix40f.txt"))
+                    {
+                        using (StreamWriter sw = System.IO.File.CreateText(Path + "OUTError.txt"))
+                        {
+                            sw.WriteLine("Error: No existe archivo IN_ellix40f.txt");
+                            sw.Close();
+                        }
+                        return 3;
+                    }
+
                     StreamReader inputfile91 = new StreamReader(Path + "IN_ellix40f.txt");
                     string inputline91 = inputfile91.ReadLine();
                     while (inputline91 != null && inputline91 != "")
@@ -3186,10 +3205,10 @@ namespace TestDLL
                                 case "[comp]":
                                     st = st.Remove(0, st.IndexOf(";") + 1);
                                     int Numero = Convert.ToInt32(st.Substring(0, st.IndexOf(";")));
-                                    // Expected: "[comp];numero;". The value is passed as "Numero".
+                                    // Expected: "[comp];numero;". The value is passed as "CodigoTipo".
                                     // Each line replaces the output file.
                                     sh.IFOpBegin("Contadores");
-                                    sh.IFOpParamIntSet("Numero", Numero);
+                                    sh.IFOpParamIntSet("CodigoTipo", Numero);
                                     if (sh.IFOpSend(1) == 0)
                                         cmd_error("Contadores", sh);
                                     using (StreamWriter sw = System.IO.File.CreateText(Path + "OUTEllix40f.txt"))
@@ -3240,7 +3259,7 @@ namespace TestDLL
                                     // Each [comp] line replaces the output file, so only the last
                                     // one is reported.
                                     sh.IFOpBegin("TotalesJornada");
-                                    sh.IFOpParamIntSet("Numero", Numero);
+                                    sh.IFOpParamIntSet("CodigoTipo", Numero);
                                     if (sh.IFOpSend(1) == 0)
                                         cmd_error("TotalesJornada", sh);
                                     using (StreamWriter sw = System.IO.File.CreateText(Path + "OUTEllix40f.txt"))

@@ -525,11 +525,10 @@ namespace TestDLL
 
                 drv.IFOpBegin("DatosTercero");
                 // Here Tipo comes from the input as text, while enviarCliente sets it as an
-                // integer. The customer parameter names here also differ from the ones
-                // enviarCliente uses for the same operation.
+                // integer.
                 drv.IFOpParamSet("Tipo", Tipo);
-                drv.IFOpParamSet("ClienteRazonSocial1", cliRS1);
-                drv.IFOpParamSet("ClienteRazonSocial2", cliRS2);
+                drv.IFOpParamSet("RazonSocial1", cliRS1);
+                drv.IFOpParamSet("RazonSocial2", cliRS2);
                 drv.IFOpParamSet("ResponsabilidadIVA", cliRespIVA);
                 drv.IFOpParamSet("TipoDocumento", cliTipoDoc);
                 drv.IFOpParamSet("NumeroDocumento", cliNroDoc);

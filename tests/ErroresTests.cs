@@ -13,6 +13,8 @@ namespace TestDLL.Tests
         [InlineData("5 9600 info", null, 2, "Error: 997 no se pudo abrir el puerto serial 5\n")]
         [InlineData("1 9600 vender", null, 3, "Error: 100  Nombre de Comando vender incorrecto\n")]
         [InlineData("1 9600 factura", null, 3, "Error: No existe archivo IN_ellix40f.txt\n")]
+        [InlineData("1 9600 tnc", null, 3, "Error: No existe archivo IN_ellix40f.txt\n")]
+        [InlineData("1 9600 recargogeneral", null, 3, "Error: No existe archivo IN_ellix40f.txt\n")]
         [InlineData("1 9600 tique", "[item];Pan;1;100;21;0;0;P1;7790001;\n[xyz];1;\n", 3, "Error: Nombre de Parametro [xyz] incorrecto\n")]
         [InlineData("1 9600 itemventa", "[item];Pan;dos;100;21;0;0;P1;7790001;\n", 1, "Error al Enviar Item: ")]
         public void ErrorDeLaCorrida(string argumentos, string entrada, int codigo, string error)

@@ -150,6 +150,16 @@ namespace TestDLL.Tests
             Assert.StartsWith("InformeXNoImpreso\nNumero: 3\n", informe.Resultado);
             Assert.Contains("CantidadTique: 12\n", informe.Resultado);
 
+            var ultimo = Programa.Correr(com1, "[comp];83;\n", "ulticomp");
+            Assert.Equal(0, ultimo.Codigo);
+            Assert.Equal(new[] { "Contadores;CodigoTipo=83;" }, ultimo.Operaciones);
+            Assert.Equal("NumeroUltimoDocumento: 15\n", ultimo.Resultado);
+
+            var jornada = Programa.Correr(com1, "[comp];83;\n", "totalesjornada");
+            Assert.Equal(0, jornada.Codigo);
+            Assert.Equal(new[] { "TotalesJornada;CodigoTipo=83;" }, jornada.Operaciones);
+            Assert.StartsWith("CantidadEmitidos: 4\n", jornada.Resultado);
+
             var infoz = Programa.Correr(com1, "[z];5;\n", "infoz");
             Assert.Equal(0, infoz.Codigo);
             Assert.Equal(new[] { "InfoZ;Numero=5;" }, infoz.Operaciones);
