@@ -323,8 +323,6 @@ namespace TestDLL
 
                 case "tnc":
 
-                    // The credit-note ticket is opened before the input file is read. Unlike
-                    // tique, [otrotributo] lines are accepted here.
                     if (!File.Exists(Path + "IN_ellix40f.txt"))
                     {
                         using (StreamWriter sw = System.IO.File.CreateText(Path + "OUTError.txt"))
@@ -335,6 +333,8 @@ namespace TestDLL
                         return 3;
                     }
 
+                    // The credit-note ticket is opened before the input file is read. Unlike
+                    // tique, [otrotributo] lines are accepted here.
                     sh.IFOpBegin("AbrirTiqueNotaCredito");
                     if (sh.IFOpSend(1) == 0)
                         cmd_error("AbrirTiqueNotaCredito", sh);
