@@ -1,8 +1,9 @@
 // Stand-in for the Epson fiscal printer's host control (an ActiveX control in namespace
 // EpsonFPHostControlX), a Windows-only part that can't be had here. It has only what src/ uses;
-// src/Program.3.cs and src/Program.4.cs spell the enum members differently, so both spellings are
-// here. Each command sent is printed on standard output as "EpsonFPHostControl;campo;...;", and the
-// answer is the next line of COM<N>.txt named EpsonFPHostControl, through ImpresoraArchivo.
+// src/Program.Auxiliares.cs and src/Program.Main.cs spell the enum members differently, so both
+// spellings are here. Each command sent is printed on standard output as
+// "EpsonFPHostControl;campo;...;", and the answer is the next line of COM<N>.txt named
+// EpsonFPHostControl, through ImpresoraArchivo.
 using System;
 using System.Collections.Generic;
 using TestDLL;
