@@ -11,12 +11,12 @@ namespace TestDLL
         /// </summary>
         public static string Armarxml(string path)
         {
-            // The IVA strings start as their printed labels. For tic_fac_a_si, tic_fac_a_no and
-            // tic_fac_a_exento, the bare "alicuota " doubles as the marker that the slot is still
+            // The IVA strings start as their printed labels. For iva_otra1, iva_otra2 and
+            // iva_otra3, the bare "alicuota " doubles as the marker that the slot is still
             // free. Changing that text means changing every equality test against it.
-            string z_nro = "", fecha_emision = "", tic_fac_a_iva10 = "alicuota 21,00%: ", tic_fac_a_iva5 = "alicuota 10,50%: ", tic_fac_a_iva0="alicuota 0,00%: ", tic_fac_a_si="alicuota ",
-                tic_fac_a_no = "alicuota ", tic_fac_a_exento = "alicuota ", subtotal="", ot_imp_int = "", ot_imp_nat = "", ot_imp_mun = "", ot_imp_prov = "", ot_percep_iibb = "",
-                ot_perc_iva = "", ot_percep_imp_mun = "", ot_otras_preceps = "", ot_imp_int_it = "", ot_imp_int_item = "", total="",info="";
+            string z_nro = "", fecha_emision = "", iva_21 = "alicuota 21,00%: ", iva_105 = "alicuota 10,50%: ", iva_0="alicuota 0,00%: ", iva_otra1="alicuota ",
+                iva_otra2 = "alicuota ", iva_otra3 = "alicuota ", ot_imp_nacionales = "", ot_imp_provinciales = "", ot_imp_municipales = "", ot_imp_internos = "", ot_iibb = "",
+                ot_perc_iva = "", ot_perc_iibb = "", ot_perc_imp_mun = "", ot_otras_perc = "", ot_imp_int_item = "", total="",info="";
             var doc = new System.Xml.XmlDocument();
             // With no resolver, loading never fetches external DTDs or entities that the file
             // points to.
@@ -49,18 +49,11 @@ namespace TestDLL
                 // Each child read with SelectSingleNode must exist. A missing element makes
                 // SelectSingleNode return null, and the InnerText access then throws a
                 // NullReferenceException.
-                var canidad_tikks_fiscal = node.SelectSingleNode("cantidadComprobantesFiscales").InnerText;
-                var cantidad_cancelados = node.SelectSingleNode("cantidadComprobantesCancelados").InnerText;
-                var gravados_cf = "total Gravado Comprobantes Fiscales: $" + node.SelectSingleNode("totalGravadoComprobantesFiscales").InnerText;
-                var neto_no_gravado = node.SelectSingleNode("totalNoGravadoComprobantesFiscales").InnerText;
-                var ecento_cf = node.SelectSingleNode("totalExentoComprobantesFiscales").InnerText;
-                var descuento = node.SelectSingleNode("totalDescuentosCod99ComprobantesFiscales").InnerText;
-
-                var datosIVA_arrat_car = node.SelectNodes("arraySubtotalesIVA");
-                foreach (System.Xml.XmlNode node2 in datosIVA_arrat_car)
+                var arrays_iva = node.SelectNodes("arraySubtotalesIVA");
+                foreach (System.Xml.XmlNode node2 in arrays_iva)
                 {
-                    var datosIVA_cdr = node2.SelectNodes("subtotalIVA");
-                    foreach (System.Xml.XmlNode node3 in datosIVA_cdr)
+                    var subtotales_iva = node2.SelectNodes("subtotalIVA");
+                    foreach (System.Xml.XmlNode node3 in subtotales_iva)
                       {
                         // Rates are compared as exact text, so "21.00" matches but "21" or "21.0"
                         // falls to the default branch. The zero rate must be written exactly
@@ -68,16 +61,13 @@ namespace TestDLL
                         switch (node3.SelectSingleNode("porcentajeIVA").InnerText)
                         {
                             case "21.00":
-                                tic_fac_a_iva10 = tic_fac_a_iva10 + node3.SelectSingleNode("importe").InnerText;
-                                subtotal = subtotal + node3.SelectSingleNode("importe").InnerText;
+                                iva_21 = iva_21 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "10.50":
-                                tic_fac_a_iva5 = tic_fac_a_iva5 + node3.SelectSingleNode("importe").InnerText;
-                                subtotal = subtotal + node3.SelectSingleNode("importe").InnerText;
+                                iva_105 = iva_105 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "0.0":
-                                tic_fac_a_iva0 = tic_fac_a_iva0 + node3.SelectSingleNode("importe").InnerText;
-                                subtotal = subtotal + node3.SelectSingleNode("importe").InnerText;
+                                iva_0 = iva_0 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             // A rate outside the three fixed ones goes into the first of the three
                             // free slots, and the slot stores its own percentage. For example,
@@ -85,17 +75,17 @@ namespace TestDLL
                             // all three slots are filled, further rates are not shown.
                             default:
 
-                                if(tic_fac_a_si == "alicuota ")
+                                if(iva_otra1 == "alicuota ")
                                 {
-                                    tic_fac_a_si = tic_fac_a_si + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
+                                    iva_otra1 = iva_otra1 + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
                                 }
-                                else if (tic_fac_a_no == "alicuota ")
+                                else if (iva_otra2 == "alicuota ")
                                 {
-                                    tic_fac_a_no = tic_fac_a_no + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
+                                    iva_otra2 = iva_otra2 + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
                                 }
-                                else if (tic_fac_a_exento == "alicuota ")
+                                else if (iva_otra3 == "alicuota ")
                                 {
-                                    tic_fac_a_exento = tic_fac_a_exento + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
+                                    iva_otra3 = iva_otra3 + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
                                 }
                                 break;
 
@@ -107,13 +97,13 @@ namespace TestDLL
 
                 // Other taxes are keyed by their numeric code. The printed labels at the end of
                 // the method give the caption shown for each code.
-                var datostributos_arrat_car = node.SelectNodes("arrayOtrosTributos");
-                foreach (System.Xml.XmlNode node2 in datostributos_arrat_car)
+                var arrays_tributos = node.SelectNodes("arrayOtrosTributos");
+                foreach (System.Xml.XmlNode node2 in arrays_tributos)
                 {
 
-                    var datostributos_cdr = node2.SelectNodes("otroTributo");
+                    var otros_tributos = node2.SelectNodes("otroTributo");
 
-                    foreach (System.Xml.XmlNode node3 in datostributos_cdr)
+                    foreach (System.Xml.XmlNode node3 in otros_tributos)
                     {
                         // Codes are compared as exact text from "1" to "10". Any other code is
                         // ignored. When a code repeats, the later importe overwrites the earlier
@@ -121,31 +111,31 @@ namespace TestDLL
                         switch (node3.SelectSingleNode("codigo").InnerText)
                         {
                             case "1":
-                                ot_imp_int = node3.SelectSingleNode("importe").InnerText;
+                                ot_imp_nacionales = node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "2":
-                                ot_imp_nat = node3.SelectSingleNode("importe").InnerText;
+                                ot_imp_provinciales = node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "3":
-                                ot_imp_mun = node3.SelectSingleNode("importe").InnerText;
+                                ot_imp_municipales = node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "4":
-                                ot_imp_prov = node3.SelectSingleNode("importe").InnerText;
+                                ot_imp_internos = node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "5":
-                                ot_percep_iibb = node3.SelectSingleNode("importe").InnerText;
+                                ot_iibb = node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "6":
                                 ot_perc_iva = node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "7":
-                                ot_percep_imp_mun = node3.SelectSingleNode("importe").InnerText;
+                                ot_perc_iibb = node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "8":
-                                ot_otras_preceps = node3.SelectSingleNode("importe").InnerText;
+                                ot_perc_imp_mun = node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "9":
-                                ot_imp_int_it = node3.SelectSingleNode("importe").InnerText;
+                                ot_otras_perc = node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "10":
                                 ot_imp_int_item = node3.SelectSingleNode("importe").InnerText;
@@ -185,44 +175,44 @@ namespace TestDLL
                 // bare labels and no amount leaks from one set into the next. Each label already
                 // carries its caption, so a code with no entry prints the caption with nothing
                 // after it.
-                string tic_fac_a_iva10_2 = "alicuota 21,00%: ", tic_fac_a_iva5_2 = "alicuota 10,50%: ", tic_fac_a_iva0_2 = "alicuota 0,00%: ", tic_fac_a_si_2 = "alicuota ",
-               tic_fac_a_no_2 = "alicuota ", tic_fac_a_exento_2 = "alicuota ", otrot_imp_int = "01 impuestos nacionales: ", 
-               otrot_imp_nat = "02 impuestos provinciales: ", otrot_imp_mun = "03 impuestos municipales: ", otrot_imp_prov= "04 impuestos internos: ", 
-               ot_percep_iibb_2 = "05 iibb: ", ot_perc_iva_2 = "06 percepcion de iva: ",
-               ot_percep_imp_mun_2 = "07 percepcion iibb: ", ot_otras_preceps_2 = "08 percepciones por impuestos municipales: ",
-               ot_imp_int_it_2 = "09 otras percepciones: ", total_2 = "10 impuesto interno item: ";
-                var datosIVA_arrat_car = node.SelectNodes("arraySubtotalesIVA");
-                foreach (System.Xml.XmlNode node2 in datosIVA_arrat_car)
+                string iva_21_2 = "alicuota 21,00%: ", iva_105_2 = "alicuota 10,50%: ", iva_0_2 = "alicuota 0,00%: ", iva_otra1_2 = "alicuota ",
+               iva_otra2_2 = "alicuota ", iva_otra3_2 = "alicuota ", ot_imp_nacionales_2 = "01 impuestos nacionales: ", 
+               ot_imp_provinciales_2 = "02 impuestos provinciales: ", ot_imp_municipales_2 = "03 impuestos municipales: ", ot_imp_internos_2= "04 impuestos internos: ", 
+               ot_iibb_2 = "05 iibb: ", ot_perc_iva_2 = "06 percepcion de iva: ",
+               ot_perc_iibb_2 = "07 percepcion iibb: ", ot_perc_imp_mun_2 = "08 percepciones por impuestos municipales: ",
+               ot_otras_perc_2 = "09 otras percepciones: ", ot_imp_int_item_2 = "10 impuesto interno item: ";
+                var arrays_iva = node.SelectNodes("arraySubtotalesIVA");
+                foreach (System.Xml.XmlNode node2 in arrays_iva)
                 {
-                    var datosIVA_cdr = node2.SelectNodes("subtotalIVA");
-                    foreach (System.Xml.XmlNode node3 in datosIVA_cdr)
+                    var subtotales_iva = node2.SelectNodes("subtotalIVA");
+                    foreach (System.Xml.XmlNode node3 in subtotales_iva)
                     {
                         // The same exact-text rate matching and three free slots as the global
                         // pass, applied only to this set's subtotals.
                         switch (node3.SelectSingleNode("porcentajeIVA").InnerText)
                         {
                             case "21.00":
-                                tic_fac_a_iva10_2 = tic_fac_a_iva10_2 + node3.SelectSingleNode("importe").InnerText;
+                                iva_21_2 = iva_21_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "10.50":
-                                tic_fac_a_iva5_2 = tic_fac_a_iva5_2 + node3.SelectSingleNode("importe").InnerText;
+                                iva_105_2 = iva_105_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "0.0":
-                                tic_fac_a_iva0_2 = tic_fac_a_iva0_2 + node3.SelectSingleNode("importe").InnerText;
+                                iva_0_2 = iva_0_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             default:
 
-                                if (tic_fac_a_si_2 == "alicuota ")
+                                if (iva_otra1_2 == "alicuota ")
                                 {
-                                    tic_fac_a_si_2 = tic_fac_a_si_2 + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
+                                    iva_otra1_2 = iva_otra1_2 + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
                                 }
-                                else if (tic_fac_a_no_2 == "alicuota ")
+                                else if (iva_otra2_2 == "alicuota ")
                                 {
-                                    tic_fac_a_no_2 = tic_fac_a_no_2 + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
+                                    iva_otra2_2 = iva_otra2_2 + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
                                 }
-                                else if (tic_fac_a_exento_2 == "alicuota ")
+                                else if (iva_otra3_2 == "alicuota ")
                                 {
-                                    tic_fac_a_exento_2 = tic_fac_a_exento_2 + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
+                                    iva_otra3_2 = iva_otra3_2 + node3.SelectSingleNode("porcentajeIVA").InnerText + "%: " + node3.SelectSingleNode("importe").InnerText;
                                 }
                                 break;
 
@@ -232,13 +222,13 @@ namespace TestDLL
                     }
                 }
 
-                var datostributos_arrat_car = node.SelectNodes("arrayOtrosTributos");
-                foreach (System.Xml.XmlNode node2 in datostributos_arrat_car)
+                var arrays_tributos = node.SelectNodes("arrayOtrosTributos");
+                foreach (System.Xml.XmlNode node2 in arrays_tributos)
                 {
 
-                    var datostributos_cdr = node2.SelectNodes("otroTributo");
+                    var otros_tributos = node2.SelectNodes("otroTributo");
 
-                    foreach (System.Xml.XmlNode node3 in datostributos_cdr)
+                    foreach (System.Xml.XmlNode node3 in otros_tributos)
                     {
                         // Here the amounts are appended to the caption for this set, unlike the
                         // global pass, which assigns the bare amount. A code that appears twice
@@ -246,34 +236,34 @@ namespace TestDLL
                         switch (node3.SelectSingleNode("codigo").InnerText)
                         {
                             case "1":
-                                otrot_imp_int = otrot_imp_int + node3.SelectSingleNode("importe").InnerText; node3.SelectSingleNode("importe").InnerText.Replace(".", ",");
+                                ot_imp_nacionales_2 = ot_imp_nacionales_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "2":
-                                otrot_imp_nat = otrot_imp_nat + node3.SelectSingleNode("importe").InnerText; node3.SelectSingleNode("importe").InnerText.Replace(".", ",");
+                                ot_imp_provinciales_2 = ot_imp_provinciales_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "3":
-                                otrot_imp_mun = otrot_imp_mun + node3.SelectSingleNode("importe").InnerText; node3.SelectSingleNode("importe").InnerText.Replace(".", ",");
+                                ot_imp_municipales_2 = ot_imp_municipales_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "4":
-                                otrot_imp_prov = otrot_imp_prov + node3.SelectSingleNode("importe").InnerText; node3.SelectSingleNode("importe").InnerText.Replace(".", ",");
+                                ot_imp_internos_2 = ot_imp_internos_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "5":
-                                ot_percep_iibb_2 = ot_percep_iibb_2 + node3.SelectSingleNode("importe").InnerText; node3.SelectSingleNode("importe").InnerText.Replace(".", ",");
+                                ot_iibb_2 = ot_iibb_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "6":
-                                ot_perc_iva_2 = ot_perc_iva_2 + node3.SelectSingleNode("importe").InnerText; node3.SelectSingleNode("importe").InnerText.Replace(".", ",");
+                                ot_perc_iva_2 = ot_perc_iva_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "7":
-                                ot_percep_imp_mun_2 = ot_percep_imp_mun_2 + node3.SelectSingleNode("importe").InnerText; node3.SelectSingleNode("importe").InnerText.Replace(".", ",");
+                                ot_perc_iibb_2 = ot_perc_iibb_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "8":
-                                ot_otras_preceps_2 = ot_otras_preceps_2 + node3.SelectSingleNode("importe").InnerText; node3.SelectSingleNode("importe").InnerText.Replace(".", ",");
+                                ot_perc_imp_mun_2 = ot_perc_imp_mun_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "9":
-                                ot_imp_int_it_2 = ot_imp_int_it_2 + node3.SelectSingleNode("importe").InnerText; node3.SelectSingleNode("importe").InnerText.Replace(".", ",");
+                                ot_otras_perc_2 = ot_otras_perc_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                             case "10":
-                                total_2 = total_2 + node3.SelectSingleNode("importe").InnerText; node3.SelectSingleNode("importe").InnerText.Replace(".", ",");
+                                ot_imp_int_item_2 = ot_imp_int_item_2 + node3.SelectSingleNode("importe").InnerText;
                                 break;
                         }
                     }
@@ -281,17 +271,17 @@ namespace TestDLL
 
                 // Slots that no rate claimed are turned into a single space. The section then
                 // prints an empty-looking line instead of the bare "alicuota " text.
-                if (tic_fac_a_si_2 == "alicuota ")
+                if (iva_otra1_2 == "alicuota ")
                 {
-                    tic_fac_a_si_2 = " ";
+                    iva_otra1_2 = " ";
                 }
-                if (tic_fac_a_no_2 == "alicuota ")
+                if (iva_otra2_2 == "alicuota ")
                 {
-                    tic_fac_a_no_2 = " ";
+                    iva_otra2_2 = " ";
                 }
-                if (tic_fac_a_exento_2 == "alicuota ")
+                if (iva_otra3_2 == "alicuota ")
                 {
-                    tic_fac_a_exento_2 = " ";
+                    iva_otra3_2 = " ";
                 }
 
                 // Only the listed receipt codes produce a section. A set with any other code is
@@ -316,23 +306,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: "+node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",")+ Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos "+ Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
 
                     case "81":
@@ -349,23 +339,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: " + node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",") + Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos " + Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
                     case "82":
                         info = info +
@@ -381,23 +371,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: " + node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",") + Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos " + Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
 
                     case "110":
@@ -414,23 +404,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: " + node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",") + Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos " + Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
 
                     case "111":
@@ -447,23 +437,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: " + node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",") + Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos " + Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
                     case "112":
                         info = info +
@@ -479,23 +469,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: " + node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",") + Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos " + Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
                     case "113":
                         info = info +
@@ -511,23 +501,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: " + node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",") + Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos " + Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
                     case "114":
                         info = info +
@@ -543,23 +533,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: " + node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",") + Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos " + Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
                     case "115":
                         info = info +
@@ -575,23 +565,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: " + node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",") + Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos " + Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
                     case "116":
                         info = info +
@@ -607,23 +597,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: " + node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",") + Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos " + Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
 
                     // Code 4 is the only case whose code has fewer than two digits. The comparison
@@ -642,23 +632,23 @@ namespace TestDLL
                        "descuentos: " + node.SelectSingleNode("importeTotalDescuentosCod99").InnerText.Replace(".", ",") + Environment.NewLine +
                        "importe total operaciones: " + node.SelectSingleNode("importeTotalComprobantes").InnerText.Replace(".", ",") + Environment.NewLine +
                        "discrimiancion del iva " + Environment.NewLine +
-                       tic_fac_a_iva10_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si_2.Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no_2.Replace(".", ",") + Environment.NewLine +
-                        tic_fac_a_exento_2.Replace(".", ",") + Environment.NewLine +
+                       iva_21_2.Replace(".", ",") + Environment.NewLine +
+                       iva_105_2.Replace(".", ",") + Environment.NewLine +
+                       iva_0_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1_2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2_2.Replace(".", ",") + Environment.NewLine +
+                        iva_otra3_2.Replace(".", ",") + Environment.NewLine +
                        "discrimiacion otros tributos " + Environment.NewLine +
-                       otrot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       otrot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_iibb_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_perc_iva_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_percep_imp_mun_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_otras_preceps_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       ot_imp_int_it_2.ToString().Replace(".", ",") + Environment.NewLine +
-                       total_2.ToString().Replace(".", ",") + Environment.NewLine;
+                       ot_imp_nacionales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_provinciales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_municipales_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_internos_2.Replace(".", ",") + Environment.NewLine +
+                       ot_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iva_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_iibb_2.Replace(".", ",") + Environment.NewLine +
+                       ot_perc_imp_mun_2.Replace(".", ",") + Environment.NewLine +
+                       ot_otras_perc_2.Replace(".", ",") + Environment.NewLine +
+                       ot_imp_int_item_2.Replace(".", ",") + Environment.NewLine;
                         break;
 
                 }
@@ -670,19 +660,19 @@ namespace TestDLL
 
             // The free-slot cleanup runs only after every cierreZ subtotal has been read. Running
             // it earlier would make a filled slot look free, or print a space in place of a rate.
-            if (tic_fac_a_si == "alicuota ")
+            if (iva_otra1 == "alicuota ")
             {
-                tic_fac_a_si = " ";
+                iva_otra1 = " ";
 
             }
-            if (tic_fac_a_no == "alicuota ")
+            if (iva_otra2 == "alicuota ")
             {
-                tic_fac_a_no = " ";
+                iva_otra2 = " ";
 
             }
-            if (tic_fac_a_exento == "alicuota ")
+            if (iva_otra3 == "alicuota ")
             {
-                tic_fac_a_exento = " ";
+                iva_otra3 = " ";
 
             }
             // The global block is emitted once per cierreZ, but its IVA, other-tax and total
@@ -691,8 +681,8 @@ namespace TestDLL
             foreach (System.Xml.XmlNode node in documentsList)
             {
                 // Captions for the global other taxes are added here because the globals hold bare
-                // amounts. For example, ot_imp_int "12.30" prints as "01 impuestos nacionales:
-                // 12,30", and an absent code prints the caption with nothing after it.
+                // amounts. For example, ot_imp_nacionales "12.30" prints as "01 impuestos
+                // nacionales: 12,30", and an absent code prints the caption with nothing after it.
                 info = info + Environment.NewLine + "informacion global" + Environment.NewLine +
                        "cantidad comp. fiscales: " + node.SelectSingleNode("cantidadComprobantesFiscales").InnerText.Replace(".", ",") + Environment.NewLine +
                        "cantidad cancelados: " + node.SelectSingleNode("cantidadComprobantesCancelados").InnerText.Replace(".", ",") + Environment.NewLine +
@@ -703,27 +693,27 @@ namespace TestDLL
 
                        Environment.NewLine + "discrimiacion del iva" + Environment.NewLine +
 
-                       tic_fac_a_iva10.ToString().Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva5.ToString().Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_iva0.ToString().Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_si.ToString().Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_no.ToString().Replace(".", ",") + Environment.NewLine +
-                       tic_fac_a_exento.ToString().Replace(".", ",") + Environment.NewLine +
+                       iva_21.Replace(".", ",") + Environment.NewLine +
+                       iva_105.Replace(".", ",") + Environment.NewLine +
+                       iva_0.Replace(".", ",") + Environment.NewLine +
+                       iva_otra1.Replace(".", ",") + Environment.NewLine +
+                       iva_otra2.Replace(".", ",") + Environment.NewLine +
+                       iva_otra3.Replace(".", ",") + Environment.NewLine +
                        
                        Environment.NewLine + "discirimiacion otros tributos" + Environment.NewLine +
-                       "01 impuestos nacionales: " + ot_imp_int.ToString().Replace(".", ",") + Environment.NewLine +
-                       "02 impuestos provinciales: " + ot_imp_nat.ToString().Replace(".", ",") + Environment.NewLine +
-                       "03 impuestos municipales: " + ot_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       "04 impuestos internos: " + ot_imp_prov.ToString().Replace(".", ",") + Environment.NewLine +
-                       "05 iibb: " + ot_percep_iibb.ToString().Replace(".", ",") + Environment.NewLine +
-                       "06 percepcion de iva: " + ot_perc_iva.ToString().Replace(".", ",") + Environment.NewLine +
-                       "07 percepcion iibb: " + ot_percep_imp_mun.ToString().Replace(".", ",") + Environment.NewLine +
-                       "08 percepciones por impuestos municipales: " + ot_otras_preceps.ToString().Replace(".", ",") + Environment.NewLine +
-                       "09 otras percepciones: " + ot_imp_int_it.ToString().Replace(".", ",") + Environment.NewLine +
-                       "10 impuestos interno item: " + ot_imp_int_item.ToString().Replace(".", ",") + Environment.NewLine +
+                       "01 impuestos nacionales: " + ot_imp_nacionales.Replace(".", ",") + Environment.NewLine +
+                       "02 impuestos provinciales: " + ot_imp_provinciales.Replace(".", ",") + Environment.NewLine +
+                       "03 impuestos municipales: " + ot_imp_municipales.Replace(".", ",") + Environment.NewLine +
+                       "04 impuestos internos: " + ot_imp_internos.Replace(".", ",") + Environment.NewLine +
+                       "05 iibb: " + ot_iibb.Replace(".", ",") + Environment.NewLine +
+                       "06 percepcion de iva: " + ot_perc_iva.Replace(".", ",") + Environment.NewLine +
+                       "07 percepcion iibb: " + ot_perc_iibb.Replace(".", ",") + Environment.NewLine +
+                       "08 percepciones por impuestos municipales: " + ot_perc_imp_mun.Replace(".", ",") + Environment.NewLine +
+                       "09 otras percepciones: " + ot_otras_perc.Replace(".", ",") + Environment.NewLine +
+                       "10 impuestos interno item: " + ot_imp_int_item.Replace(".", ",") + Environment.NewLine +
 
                        Environment.NewLine +
-                       "importe total comp. fiscales: " + total.ToString().Replace(".", ",") + Environment.NewLine;
+                       "importe total comp. fiscales: " + total.Replace(".", ",") + Environment.NewLine;
             }
 
             // The section title is appended once per array element, even when the array holds no
@@ -734,9 +724,9 @@ namespace TestDLL
                 info = info + Environment.NewLine + "comprobantes no fiscales homologados" + Environment.NewLine;
                 // The child name conjuntoComprobantesNoFiscaHomo is matched exactly as written.
                 // Any other spelling in the file yields no nodes.
-                var datosIVA_arrat_no_fiscal = node.SelectNodes("conjuntoComprobantesNoFiscaHomo");
+                var conjuntos_no_fiscales = node.SelectNodes("conjuntoComprobantesNoFiscaHomo");
                 
-                foreach(System.Xml.XmlNode tik_no in datosIVA_arrat_no_fiscal)
+                foreach(System.Xml.XmlNode tik_no in conjuntos_no_fiscales)
                 {
                     // Only the listed non-fiscal codes are printed. Codes 902, 903, 907 and 917
                     // also read importeFinalComprobantes, so that element must exist for those
