@@ -13,7 +13,7 @@ namespace TestDLL
             // This is the working directory. It differs from Path below, which is the executable's
             // directory. The download commands write Test.xml and their results under this one.
             string path = System.IO.Directory.GetCurrentDirectory();
-            string xml = "";
+            string campo = "";
             bool ok;
             string pa = "";
             string Path = System.AppDomain.CurrentDomain.BaseDirectory;
@@ -975,10 +975,10 @@ namespace TestDLL
                                 st = st.Remove(0, st.IndexOf(";") + 1);
                                 // The text must end with its own ';', as in "[texto];linea;".
                                 // Without it, Substring gets -1 and throws.
-                                string tec1 = st.Substring(0, st.IndexOf(";"));
+                                string texto = st.Substring(0, st.IndexOf(";"));
                                 st = st.Remove(0, st.IndexOf(";") + 1);
                                 sh.IFOpBegin("TextoNoFiscal");
-                                sh.IFOpParamSet("Texto", tec1);
+                                sh.IFOpParamSet("Texto", texto);
                                 if (sh.IFOpSend(1) == 0)
                                     cmd_error("TextoNoFiscal", sh);
                             }
@@ -1652,21 +1652,21 @@ namespace TestDLL
                             if (cmd == "[reimp]")
                             {
                                 st = st.Remove(0, st.IndexOf(";") + 1);
-                                string tec1 = st.Substring(0, st.IndexOf(";"));
+                                string codigoTipo = st.Substring(0, st.IndexOf(";"));
                                 st = st.Remove(0, st.IndexOf(";") + 1);
-                                string tec2 = st.Substring(0, st.IndexOf(";"));
+                                string numero = st.Substring(0, st.IndexOf(";"));
                                 st = st.Remove(0, st.IndexOf(";") + 1);
 
                                 sh.IFOpBegin("Reimprimir");
-                                sh.IFOpParamSet("CodigoTipo", tec1);
-                                sh.IFOpParamSet("Numero", tec2);
+                                sh.IFOpParamSet("CodigoTipo", codigoTipo);
+                                sh.IFOpParamSet("Numero", numero);
                                 if (sh.IFOpSend(1) == 0)
                                     cmd_error("Reimprimir", sh);
 
                                 // Only for type "80" is a file download done after the reprint.
                                 // The first port is closed so the second control can open the same
                                 // port.
-                                if (tec1 == "80")
+                                if (codigoTipo == "80")
                                 {
                                     sh.SerialPortClose();
                                     ok = true;
@@ -1728,17 +1728,17 @@ namespace TestDLL
                                     ft.ProtocolType = TxProtocolType.TXPT_VERBOSE;
                                     ok = ft.OpenPort();
 
-                                    byte[] el1 = { 8, 240 };
-                                    xml = System.Text.Encoding.Default.GetString(el1);
-                                    ok = ft.AddDataField(xml);
-                                    byte[] el3 = new byte[2];
-                                    xml = System.Text.Encoding.Default.GetString(el3);
+                                    byte[] comenzarDescarga = { 8, 240 };
+                                    campo = System.Text.Encoding.Default.GetString(comenzarDescarga);
+                                    ok = ft.AddDataField(campo);
+                                    byte[] extension = new byte[2];
+                                    campo = System.Text.Encoding.Default.GetString(extension);
                                     if (ok == true)
-                                        ok = ft.AddDataField(xml);
+                                        ok = ft.AddDataField(campo);
                                     if (ok == true)
                                         ok = ft.AddDataField("080");
                                     if (ok == true)
-                                        ok = ft.AddDataField(tec2);
+                                        ok = ft.AddDataField(numero);
                                     if (ok == true)
                                         ok = ft.SendCommand();
                                     // Each send is followed by a 200 ms FPDelay before its extra
@@ -1752,24 +1752,24 @@ namespace TestDLL
                                     // back as "S". Any other value ends the download.
                                     while (continuar == "S")
                                     {
-                                        byte[] pk4 = { 8, 244 };
-                                        xml = System.Text.Encoding.Default.GetString(pk4);
-                                        ok = ft.AddDataField(xml);
-                                        byte[] pk6 = new byte[2];
-                                        xml = System.Text.Encoding.Default.GetString(pk6);
+                                        byte[] descargarBloque = { 8, 244 };
+                                        campo = System.Text.Encoding.Default.GetString(descargarBloque);
+                                        ok = ft.AddDataField(campo);
+                                        byte[] extensionBloque = new byte[2];
+                                        campo = System.Text.Encoding.Default.GetString(extensionBloque);
                                         if (ok == true)
                                             ok = ft.SendCommand();
                                         FPDelay(ft, 200);
-                                        xml = ft.GetExtraField(1);
+                                        campo = ft.GetExtraField(1);
                                         continuar = ft.GetExtraField(2);
-                                        sw.Write(xml);
+                                        sw.Write(campo);
                                     }
                                     sw.Close();
-                                    byte[] pk8 = { 8, 245 };
-                                    xml = System.Text.Encoding.Default.GetString(pk8);
-                                    ok = ft.AddDataField(xml);
-                                    byte[] ep6 = new byte[2];
-                                    xml = System.Text.Encoding.Default.GetString(ep6);
+                                    byte[] finalizarDescarga = { 8, 245 };
+                                    campo = System.Text.Encoding.Default.GetString(finalizarDescarga);
+                                    ok = ft.AddDataField(campo);
+                                    byte[] extensionFin = new byte[2];
+                                    campo = System.Text.Encoding.Default.GetString(extensionFin);
                                     if (ok == true)
                                         ok = ft.SendCommand();
                                     FPDelay(ft, 200);
@@ -2106,7 +2106,7 @@ namespace TestDLL
                                 sh.IFOpParamIntSet("Numero", nu);
                                 if (sh.IFOpSend(1) == 0)
                                     cmd_error("EncabezadoCola", sh);
-                                sw1.WriteLine((nu).ToString() + " = " + sh.IFOpRetGet("Texto"));
+                                sw1.WriteLine(nu.ToString() + " = " + sh.IFOpRetGet("Texto"));
                             }
                             inputline8 = inputfile8.ReadLine();
                         }
@@ -2270,9 +2270,9 @@ namespace TestDLL
                     }
                     ef.ProtocolType = TxProtocolType.TXPT_VERBOSE;
                     ok = ef.OpenPort();
-                    byte[] Chh1 = { 8, 1 };
-                    xml = System.Text.Encoding.Default.GetString(Chh1);
-                    ok = ef.AddDataField(xml);
+                    byte[] cerrarJornada = { 8, 1 };
+                    campo = System.Text.Encoding.Default.GetString(cerrarJornada);
+                    ok = ef.AddDataField(campo);
                     // If the first add or send fails, nothing is downloaded and no output file is
                     // written.
                     if (ok == true)
@@ -2285,13 +2285,13 @@ namespace TestDLL
                             // command-line value. It is then sent as the last field of the next
                             // command.
                             pa = ef.GetExtraField(1);
-                            byte[] ep1 = { 8, 240 };
-                            xml = System.Text.Encoding.Default.GetString(ep1);
-                            ok = ef.AddDataField(xml);
-                            byte[] el1 = new byte[2];
-                            xml = System.Text.Encoding.Default.GetString(el1);
+                            byte[] comenzarDescarga = { 8, 240 };
+                            campo = System.Text.Encoding.Default.GetString(comenzarDescarga);
+                            ok = ef.AddDataField(campo);
+                            byte[] extension = new byte[2];
+                            campo = System.Text.Encoding.Default.GetString(extension);
                             if (ok == true)
-                                ok = ef.AddDataField(xml);
+                                ok = ef.AddDataField(campo);
                             if (ok == true)
                                 ok = ef.AddDataField("080");
                             if (ok == true)
@@ -2305,24 +2305,24 @@ namespace TestDLL
                             // "S".
                             while (continuar == "S")
                             {
-                                byte[] dk1 = { 8, 244 };
-                                xml = System.Text.Encoding.Default.GetString(dk1);
-                                ok = ef.AddDataField(xml);
-                                byte[] dk3 = new byte[2];
-                                xml = System.Text.Encoding.Default.GetString(dk3);
+                                byte[] descargarBloque = { 8, 244 };
+                                campo = System.Text.Encoding.Default.GetString(descargarBloque);
+                                ok = ef.AddDataField(campo);
+                                byte[] extensionBloque = new byte[2];
+                                campo = System.Text.Encoding.Default.GetString(extensionBloque);
                                 if (ok == true)
                                     ok = ef.SendCommand();
                                 FPDelay(ef, 200);
-                                xml = ef.GetExtraField(1);
+                                campo = ef.GetExtraField(1);
                                 continuar = ef.GetExtraField(2);
-                                sw.Write(xml);
+                                sw.Write(campo);
                             }
                             sw.Close();
-                            byte[] dc1 = { 8, 245 };
-                            xml = System.Text.Encoding.Default.GetString(dc1);
-                            ok = ef.AddDataField(xml);
-                            byte[] dc3 = new byte[2];
-                            xml = System.Text.Encoding.Default.GetString(dc3);
+                            byte[] finalizarDescarga = { 8, 245 };
+                            campo = System.Text.Encoding.Default.GetString(finalizarDescarga);
+                            ok = ef.AddDataField(campo);
+                            byte[] extensionFin = new byte[2];
+                            campo = System.Text.Encoding.Default.GetString(extensionFin);
                             if (ok == true)
                                 ok = ef.SendCommand();
                             FPDelay(ef, 200);
@@ -2365,13 +2365,13 @@ namespace TestDLL
                             if (cmd == "[audi]")
                             {
                                 st = st.Remove(0, st.IndexOf(";") + 1);
-                                string tec1 = st.Substring(0, st.IndexOf(";"));
+                                string zInicial = st.Substring(0, st.IndexOf(";"));
                                 st = st.Remove(0, st.IndexOf(";") + 1);
-                                string tec2 = st.Substring(0, st.IndexOf(";"));
+                                string zFinal = st.Substring(0, st.IndexOf(";"));
                                 st = st.Remove(0, st.IndexOf(";") + 1);
                                 sh.IFOpBegin("ImprimirAuditoriaResumidaPorZ");
-                                sh.IFOpParamSet("ZInicial", tec1);
-                                sh.IFOpParamSet("ZFinal", tec2);
+                                sh.IFOpParamSet("ZInicial", zInicial);
+                                sh.IFOpParamSet("ZFinal", zFinal);
                                 if (sh.IFOpSend(1) == 0)
                                     cmd_error("ImprimirAuditoriaResumidaPorZ", sh);
                             }
@@ -2456,7 +2456,7 @@ namespace TestDLL
                                 sw.WriteLine(" NombreArchivo: " + nombre);
                                 // The file name comes from the printer and resolves against the
                                 // working directory.
-                                using (StreamWriter sw454 = new StreamWriter(nombre))
+                                using (StreamWriter swReporte = new StreamWriter(nombre))
                                 {
                                     int cont2 = 1;
                                     while (cont2 != 0)
@@ -2466,7 +2466,7 @@ namespace TestDLL
                                         if (sh.IFOpSend(1) == 0)
                                             cmd_error("DescargarBloque", sh);
                                         string datos = sh.IFOpRetGet("Datos");
-                                        sw454.Write(datos);
+                                        swReporte.Write(datos);
                                         cont2 = sh.IFOpRetBoolGet("Continuar");
                                     }
                                 }
@@ -2501,13 +2501,13 @@ namespace TestDLL
                             if (cmd == "[descz]")
                             {
                                 st = st.Remove(0, st.IndexOf(";") + 1);
-                                string tec1 = st.Substring(0, st.IndexOf(";"));
+                                string zInicial = st.Substring(0, st.IndexOf(";"));
                                 st = st.Remove(0, st.IndexOf(";") + 1);
-                                string tec2 = st.Substring(0, st.IndexOf(";"));
+                                string zFinal = st.Substring(0, st.IndexOf(";"));
                                 st = st.Remove(0, st.IndexOf(";") + 1);
                                 sh.IFOpBegin("GenerarReportesPorZ");
-                                sh.IFOpParamSet("ZInicial", tec1);
-                                sh.IFOpParamSet("ZFinal", tec2);
+                                sh.IFOpParamSet("ZInicial", zInicial);
+                                sh.IFOpParamSet("ZFinal", zFinal);
                                 if (sh.IFOpSend(1) == 0)
                                     cmd_error("GenerarReportesPorZ", sh);
                                 sw.WriteLine(" NumeroGeneracion: " + sh.IFOpRetGet("NumeroGeneracion"));
@@ -2520,7 +2520,7 @@ namespace TestDLL
                                         cmd_error("ComenzarDescargaReporte", sh);
                                     string nombre = sh.IFOpRetGet("NombreArchivo");
                                     sw.WriteLine(" NombreArchivo: " + nombre);
-                                    using (StreamWriter sw454 = new StreamWriter(nombre))
+                                    using (StreamWriter swReporte = new StreamWriter(nombre))
                                     {
                                         int cont2 = 1;
                                         while (cont2 != 0)
@@ -2530,7 +2530,7 @@ namespace TestDLL
                                             if (sh.IFOpSend(1) == 0)
                                                 cmd_error("DescargarBloque", sh);
                                             string datos = sh.IFOpRetGet("Datos");
-                                            sw454.Write(datos);
+                                            swReporte.Write(datos);
                                             cont2 = sh.IFOpRetBoolGet("Continuar");
                                         }
                                     }
@@ -2567,13 +2567,13 @@ namespace TestDLL
                             if (cmd == "[descfec]")
                             {
                                 st = st.Remove(0, st.IndexOf(";") + 1);
-                                string tec1 = st.Substring(0, st.IndexOf(";"));
+                                string fechaInicial = st.Substring(0, st.IndexOf(";"));
                                 st = st.Remove(0, st.IndexOf(";") + 1);
-                                string tec2 = st.Substring(0, st.IndexOf(";"));
+                                string fechaFinal = st.Substring(0, st.IndexOf(";"));
                                 st = st.Remove(0, st.IndexOf(";") + 1);
                                 sh.IFOpBegin("GenerarReportesPorFecha");
-                                sh.IFOpParamSet("FechaInicial", tec1);
-                                sh.IFOpParamSet("FechaFinal", tec2);
+                                sh.IFOpParamSet("FechaInicial", fechaInicial);
+                                sh.IFOpParamSet("FechaFinal", fechaFinal);
                                 if (sh.IFOpSend(1) == 0)
                                     cmd_error("GenerarReportesPorFecha", sh);
                                 sw.WriteLine(" NumeroGeneracion: " + sh.IFOpRetGet("NumeroGeneracion"));
@@ -2586,7 +2586,7 @@ namespace TestDLL
                                         cmd_error("ComenzarDescargaReporte", sh);
                                     string nombre = sh.IFOpRetGet("NombreArchivo");
                                     sw.WriteLine(" NombreArchivo: " + nombre);
-                                    using (StreamWriter sw454 = new StreamWriter(nombre))
+                                    using (StreamWriter swReporte = new StreamWriter(nombre))
                                     {
                                         int cont2 = 1;
                                         while (cont2 != 0)
@@ -2596,7 +2596,7 @@ namespace TestDLL
                                             if (sh.IFOpSend(1) == 0)
                                                 cmd_error("DescargarBloque", sh);
                                             string datos = sh.IFOpRetGet("Datos");
-                                            sw454.Write(datos);
+                                            swReporte.Write(datos);
                                             cont2 = sh.IFOpRetBoolGet("Continuar");
                                         }
                                     }
@@ -3204,11 +3204,11 @@ namespace TestDLL
                             {
                                 case "[comp]":
                                     st = st.Remove(0, st.IndexOf(";") + 1);
-                                    int Numero = Convert.ToInt32(st.Substring(0, st.IndexOf(";")));
+                                    int CodigoTipo = Convert.ToInt32(st.Substring(0, st.IndexOf(";")));
                                     // Expected: "[comp];numero;". The value is passed as "CodigoTipo".
                                     // Each line replaces the output file.
                                     sh.IFOpBegin("Contadores");
-                                    sh.IFOpParamIntSet("CodigoTipo", Numero);
+                                    sh.IFOpParamIntSet("CodigoTipo", CodigoTipo);
                                     if (sh.IFOpSend(1) == 0)
                                         cmd_error("Contadores", sh);
                                     using (StreamWriter sw = System.IO.File.CreateText(Path + "OUTEllix40f.txt"))
@@ -3255,11 +3255,11 @@ namespace TestDLL
                             {
                                 case "[comp]":
                                     st = st.Remove(0, st.IndexOf(";") + 1);
-                                    int Numero = Convert.ToInt32(st.Substring(0, st.IndexOf(";")));
+                                    int CodigoTipo = Convert.ToInt32(st.Substring(0, st.IndexOf(";")));
                                     // Each [comp] line replaces the output file, so only the last
                                     // one is reported.
                                     sh.IFOpBegin("TotalesJornada");
-                                    sh.IFOpParamIntSet("CodigoTipo", Numero);
+                                    sh.IFOpParamIntSet("CodigoTipo", CodigoTipo);
                                     if (sh.IFOpSend(1) == 0)
                                         cmd_error("TotalesJornada", sh);
                                     using (StreamWriter sw = System.IO.File.CreateText(Path + "OUTEllix40f.txt"))
@@ -3335,7 +3335,7 @@ namespace TestDLL
                 default:
                     using (StreamWriter sw = System.IO.File.CreateText(Path + "OUTError.txt"))
                     {
-                        sw.WriteLine("Error: 100  Nombre de Comando " + (cmd1) + " incorrecto");
+                        sw.WriteLine("Error: 100  Nombre de Comando " + cmd1 + " incorrecto");
                         sw.Close();
                     }
                     return 3;
