@@ -13,21 +13,17 @@ namespace TestDLL
         /// </summary>
         public static string LineaTicket(string vUno, string v2)
         {
-            string funcResult = "";
-            int idxLnTicket = 0;
-
             // Zero or negative means no padding is needed.
-            idxLnTicket = 35 - (vUno.Length + v2.Length);
+            int cantEspacios = 35 - (vUno.Length + v2.Length);
 
-            if (idxLnTicket > 0)
+            if (cantEspacios > 0)
             {
-                for (int I = 0; I < idxLnTicket; I++)
+                for (int I = 0; I < cantEspacios; I++)
                 {
                     vUno += " ";
                 }
             }
-            funcResult = vUno + v2 + Environment.NewLine;
-            return funcResult;
+            return vUno + v2 + Environment.NewLine;
         }
 
         /// <summary>
@@ -83,7 +79,6 @@ namespace TestDLL
         /// </summary>
         public static bool PrepararPuerto(string vPuerto, ref EpsonFPHostControlX.EpsonFPHostControl oEpsonFP)
         {
-            bool funcResult = false;
             try
             {
                 oEpsonFP = new EpsonFPHostControlX.EpsonFPHostControlClass();
@@ -150,14 +145,13 @@ namespace TestDLL
                 oEpsonFP.BaudRate = EpsonFPHostControlX.TxBaudRate.TxBR_9600;
                 oEpsonFP.ProtocolType = EpsonFPHostControlX.TxProtocolType.TxPT_Standard ;
 
-                funcResult = true;
+                return true;
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
-                funcResult = false;
+                return false;
             }
-            return funcResult;
         }
 
         /// <summary>

@@ -202,8 +202,8 @@ namespace TestDLL
         }
 
         /// <summary>
-        /// Expects two fields, description and amount. The second field is read as a double even
-        /// though the variable is named Cantidad, and it is sent as Monto.
+        /// Expects two fields, description and amount. The amount is read as a double and sent as
+        /// Monto.
         /// </summary>
         private static bool enviarDescuentoGral(string vLinea, Sam4sFiscalDriver drv)
         {
@@ -212,12 +212,12 @@ namespace TestDLL
                 string Descripcion = vLinea.Substring(0, vLinea.IndexOf(";"));
                 vLinea = vLinea.Remove(0, vLinea.IndexOf(";") + 1);
 
-                double Cantidad = Convert.ToDouble(vLinea.Substring(0, vLinea.IndexOf(";")));
+                double Monto = Convert.ToDouble(vLinea.Substring(0, vLinea.IndexOf(";")));
                 vLinea = vLinea.Remove(0, vLinea.IndexOf(";") + 1);
 
                 drv.IFOpBegin("DescuentoGeneral");
                 drv.IFOpParamSet("Descripcion", Descripcion);
-                drv.IFOpParamFloatSet("Monto", Cantidad);
+                drv.IFOpParamFloatSet("Monto", Monto);
 
                 if (drv.IFOpSend(1) == 0)
                 {
@@ -276,12 +276,12 @@ namespace TestDLL
                 string Descripcion = vLinea.Substring(0, vLinea.IndexOf(";"));
                 vLinea = vLinea.Remove(0, vLinea.IndexOf(";") + 1);
 
-                double Cantidad = Convert.ToDouble(vLinea.Substring(0, vLinea.IndexOf(";")));
+                double Monto = Convert.ToDouble(vLinea.Substring(0, vLinea.IndexOf(";")));
                 vLinea = vLinea.Remove(0, vLinea.IndexOf(";") + 1);
 
                 drv.IFOpBegin("RecargoGeneral");
                 drv.IFOpParamSet("Descripcion", Descripcion);
-                drv.IFOpParamFloatSet("Monto", Cantidad);
+                drv.IFOpParamFloatSet("Monto", Monto);
 
                 if (drv.IFOpSend(1) == 0)
                 {
